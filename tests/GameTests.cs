@@ -202,7 +202,12 @@ public class GameTests
 	{
 		scene.tutorial.gameObject.SetActive(false); // So only this test checks the reset button
 		GameObject button = scene.Find("resetButton");
-		bool[] seen = Enumerable.Range(0, 60).Select(i => scene.Command("look resetButton 0.02") != null && player.delayContButtonCheck(button)).ToArray();
+		bool LookAndCheck()
+		{
+			scene.Command("look resetButton 0.02");
+			return player.delayContButtonCheck(button);
+		}
+		bool[] seen = Enumerable.Range(0, 60).Select(i => LookAndCheck()).ToArray();
 		Assert.Equal(51, Array.IndexOf(seen, true));
 		Assert.All(seen.Skip(51), Assert.True);
 		scene.Command("look none 0.02");
