@@ -108,7 +108,7 @@ public class Player : MonoBehaviour
 
 
 		// Each frame of input moves the throttle by controlDamp (0.05). From 0 it takes 20 frames
-		// to reach the clamp at 1. With no input it drifts back toward 0 at the same rate.
+		// to reach the clamp at 1. With no input it drifts back to 0 at the same rate and stops there.
 		if (ButtonCheck(throttleUp) || Input.GetButton("ThrottleUp"))
 		{
 			throttleAxis += controlDamp;
@@ -119,11 +119,11 @@ public class Player : MonoBehaviour
 		}
 		else if (throttleAxis > 0)
 		{
-			throttleAxis -= controlDamp;
+			throttleAxis = Mathf.Clamp(throttleAxis - controlDamp, 0, 1);
 		}
 		else if (throttleAxis < 0)
 		{
-			throttleAxis += controlDamp;
+			throttleAxis = Mathf.Clamp(throttleAxis + controlDamp, -1, 0);
 		}
 
 		if (ButtonCheck(brake))

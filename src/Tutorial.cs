@@ -148,6 +148,9 @@ public class Tutorial : MonoBehaviour
 			tutEnabled = true;
 			tutStage = 0;
 			changeRender ();
+			for (int i = 0; i < textControls.Length; i++) { // shows the help texts again
+				textControls [i].SetActive (true);
+			}
 		}
 	}
 

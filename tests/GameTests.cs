@@ -295,8 +295,8 @@ public class GameTests
 		scene = new Scene();
 		Assert.Equal("", Shown());
 		scene.Command("look resetButton 1.1");
-		Assert.Equal(("tut1", 1), (Shown(), PlayerPrefs.GetInt("tut")));
+		Assert.Equal(("tut1 mText braketext speedText warpText stopText", 1), (Shown(), PlayerPrefs.GetInt("tut")));
 		scene.Command("move playerPoint 0 -10 10");
-		Assert.Equal("tut2", Shown());
+		Assert.StartsWith("tut2 ", Shown());
 	}
 }
